@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PraxisApp.Views;
+
+public partial class SettingsView : UserControl
+{
+    /// <summary>
+    /// Code-behind only loads the XAML; behaviour lives in the view model.
+    /// </summary>
+    public SettingsView()
+    {
+        InitializeComponent();
+    }
+}
