@@ -24,7 +24,7 @@ public static class PasswordManager
             const string insert = "bSh_fd&FEs%f?$G";
             for (var i = 0; i < insert.Length; i++)
             {
-                value.InsertAt( i * 2 % insert.Length, insert[i]);
+                value.InsertAt(Math.Min(i * 2 % insert.Length, value.Length), insert[i]);
             }
 
             _masterPassword = value;

@@ -20,6 +20,19 @@ public class NotifyObject : INotifyPropertyChanged
     }
 
     /// <summary>
+    /// Sets the field and raises PropertyChanged, only when the value changes.
+    /// </summary>
+    protected bool SetField<T>(ref T field, T value, [CallerMemberName] string? propertyName = null)
+    {
+        if (EqualityComparer<T>.Default.Equals(field, value))
+            return false;
+
+        field = value;
+        OnPropertyChanged(propertyName);
+        return true;
+    }
+
+    /// <summary>
     /// Exceptions are logged and swallowed; a null message falls back to the runtime type name.
     /// </summary>
     protected void RunSafe(System.Action action, string? contextMessage)

@@ -1,4 +1,5 @@
 using PraxisApp.Base;
+using PraxisApp.Data;
 
 namespace PraxisApp.Views.Passwords
 {
