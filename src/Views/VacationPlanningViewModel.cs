@@ -133,8 +133,8 @@ namespace PraxisApp.Views
                 var last = list.Last().ToUniversalTime();
                 var first = list.First().ToUniversalTime();
 
-                Vacations = new ObservableCollection<DbVacation>(db.Vacations.Where(x =>
-                    x.Start >= first || x.Start <= last || x.End >= first || x.End <= last).ToList());
+                Vacations = new ObservableCollection<DbVacation>(db.Vacations.Include(x => x.Employee).Where(x =>
+                    x.Start <= last && x.End >= first).ToList());
             }
             catch (Exception ex)
             {

@@ -108,6 +108,8 @@ public class BusinessSegmentsViewModel : PageGroupViewModel
         }
     }
 
+    internal void Remove(BusinessSegmentViewModel page) => _children.Remove(page);
+
     private void Load(IList<DbBusinessSegment> businessSegments)
     {
         _children = new System.Collections.ObjectModel.ObservableCollection<BusinessSegmentViewModel>(businessSegments.Select(x => new BusinessSegmentViewModel(x, this)).ToList());
@@ -210,10 +212,11 @@ public class BusinessSegmentViewModel : PageViewModel, IEntityDetailViewModel
                 return;
 
             await using var db = new AppDbContext();
-            // The segment is removed from the database only; its page stays in the parent's child
+            // The segment is removed from the database, then its page from the parent's child
             // list.
             db.Remove(BusinessSegment);
             await db.SaveChangesAsync();
+            _businessSegmentsViewModel.Remove(this);
         }
         catch (Exception ex)
         {

@@ -188,6 +188,7 @@ public class ExtraHoursViewModel : PageViewModel
             }
 
             OnSelected();
+            LoadHours();
         }
         catch (Exception ex)
         {
@@ -211,6 +212,7 @@ public class ExtraHoursViewModel : PageViewModel
 
             await DialogHost.Show(new ExtraHourDetailsViewModel(extraHour, employees), "RootDialog");
             OnSelected();
+            LoadHours();
         }
         catch (Exception ex)
         {
