@@ -43,6 +43,12 @@ public class Snackbar : ContentControl
         Background = Brushes.DimGray;
         Foreground = Brushes.White;
         Padding = new Thickness(16, 8, 16, 8);
+
+        var border = new FrameworkElementFactory(typeof(Border));
+        border.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
+        border.SetValue(Border.PaddingProperty, new TemplateBindingExtension(PaddingProperty));
+        border.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+        Template = new ControlTemplate(typeof(Snackbar)) { VisualTree = border };
         _timer.Tick += (_, _) => ShowNext();
     }
 
