@@ -55,6 +55,7 @@ public abstract class DocumentDropEntityViewModel<T> : EntityDetailViewModel<T>,
             // Read file
             Model.Document = File.ReadAllBytes(fileName);
             Model.DocumentName = fileName;
+            OnPropertyChanged(nameof(Model));
         }
         catch (Exception ex)
         {

@@ -133,8 +133,11 @@ namespace PraxisApp.Views
                 var last = list.Last().ToUniversalTime();
                 var first = list.First().ToUniversalTime();
 
-                Vacations = new ObservableCollection<DbVacation>(db.Vacations.Include(x => x.Employee).Where(x =>
-                    x.Start <= last && x.End >= first).ToList());
+                var loaded = db.Vacations.Include(x => x.Employee).Where(x =>
+                    x.Start <= last && x.End >= first).ToList();
+                // Start and End are shown in local time; nothing here writes them back.
+                loaded.ForEach(x => (x.Start, x.End) = (x.Start.ToLocalTime(), x.End.ToLocalTime()));
+                Vacations = new ObservableCollection<DbVacation>(loaded);
             }
             catch (Exception ex)
             {

@@ -15,6 +15,9 @@ public sealed class DatabaseFixture
 
     public DatabaseFixture()
     {
+        // The practice works in German time, where dates stored in UTC fall on the day before.
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
         File.WriteAllText("appsettings.json",
             """{ "DatabaseConnectionString": "Host=localhost;Database=praxisapp_test;Username={UserName};Password={Password}" }""");
         AppSettings.Load();

@@ -77,6 +77,8 @@ public class DocumentPagesTests
         var page = new SeverinsViewModel();
 
         page.OnSelected();
+        // New entries take documents at once, before they are read back.
+        Assert.All(page.Severins, x => Assert.Empty(x.Model.Documents));
         page.OnSelected();
 
         Assert.Equal(["Nord", "Süd"], page.Severins.Select(x => x.Model.BusinessSegment.Name).Order());

@@ -37,6 +37,7 @@ public class StaffPagesTests
         Assert.Equal(2, page.Employees.Count);
         var adlerRow = page.Employees.Single(x => x.Employee.LastName == "Adler");
         Assert.Equal("Praxis", adlerRow.Employee.BusinessSegment.Name);
+        Assert.Equal(new DateTime(1990, 5, 10), adlerRow.Employee.Birthdate);
         Assert.Equal(4.0, adlerRow.Employee.ExtraHours.Sum(x => x.Amount));
 
         page.ShowSalary = true;
@@ -94,12 +95,13 @@ public class StaffPagesTests
         Assert.Equal(35, page.Days.Count);
         Assert.Equal(new DateTime(2026, 1, 26), page.Days[0]);
         Assert.Equal(new DateTime(2026, 3, 1), page.Days[^1]);
-        Assert.Equal([Local(2026, 1, 20), Local(2026, 2, 10)], page.Vacations.Select(x => x.Start).Order());
+        Assert.Equal([new DateTime(2026, 1, 20), new DateTime(2026, 2, 10)], page.Vacations.Select(x => x.Start).Order());
+        Assert.Equal([new DateTime(2026, 1, 27), new DateTime(2026, 2, 12)], page.Vacations.Select(x => x.End).Order());
         Assert.All(page.Vacations, x => Assert.Equal("Adler", x.Employee.LastName));
 
         page.NextMonthCommand.Execute(null);
         Assert.Equal(new DateTime(2026, 3, 1), page.CurrentMonth);
-        Assert.Equal([Local(2026, 3, 5)], page.Vacations.Select(x => x.Start));
+        Assert.Equal([new DateTime(2026, 3, 5)], page.Vacations.Select(x => x.Start));
 
         page.PreviousMonthCommand.Execute(null);
         page.PreviousMonthCommand.Execute(null);

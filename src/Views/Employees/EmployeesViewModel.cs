@@ -43,6 +43,8 @@ public class EmployeesViewModel : PageViewModel
             .Include(x => x.ExtraHours)
             .Include(x => x.BusinessSegment)
             .ToList();
+        // Birthdates are stored in UTC and shown in local time, as the overtime page does.
+        employees.ForEach(x => x.Birthdate = x.Birthdate.ToLocalTime());
         // Segments are cached here so the add and edit dialogs can offer them without another
         // query.
         _businessSegments = dbContext.BusinessSegments.ToArray();

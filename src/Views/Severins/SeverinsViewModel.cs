@@ -31,7 +31,8 @@ namespace PraxisApp.Views.Severins
             {
                 var severin = new DbSeverin
                 {
-                    BusinessSegment = businessSegment, BusinessSegmentId = businessSegment.Id
+                    BusinessSegment = businessSegment, BusinessSegmentId = businessSegment.Id,
+                    Documents = new HashSet<DbSeverinsDocument>()
                 };
                 severins.Add(severin);
                 dbContext.Add(severin);
