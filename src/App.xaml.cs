@@ -73,7 +73,7 @@ namespace PraxisApp
                             MoveDirectoryContents(dir, destDir);
                             // try to remove original if now empty
                             if (Directory.Exists(dir))
-                                Directory.Delete(dir, true);
+                                Directory.Delete(dir, false);
                         }
                     }
                     catch (Exception ex)
@@ -82,12 +82,12 @@ namespace PraxisApp
                     }
                 }
 
-                // Remove old directory
+                // Remove old directory; it is kept while anything failed to move
                 if (Directory.Exists(oldDir))
                 {
                     try
                     {
-                        Directory.Delete(oldDir, true);
+                        Directory.Delete(oldDir, false);
                     }
                     catch (Exception ex)
                     {
@@ -132,7 +132,7 @@ namespace PraxisApp
                         MoveDirectoryContents(dir, destSubDir);
                         // attempt to remove the now-empty source subdirectory
                         if (Directory.Exists(dir))
-                            Directory.Delete(dir, true);
+                            Directory.Delete(dir, false);
                     }
                 }
                 catch (Exception ex)

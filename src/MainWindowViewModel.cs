@@ -161,7 +161,7 @@ public class MainWindowViewModel : NotifyObject
             }
             PasswordManager.MasterPassword = secure;
             
-            var dbContext = new AppDbContext();
+            await using var dbContext = new AppDbContext();
             // ensure DB is up-to-date and load business segments
             await dbContext.Database.MigrateAsync();
             var dbBusinessSegments = dbContext.BusinessSegments.OrderBy(x => x.Id).ToList();

@@ -26,7 +26,7 @@ public static class StaticProperties
         var extension = Path.GetExtension(documentEntity.DocumentName);
         
         // Build a temporary file path with the document's extension
-        var path = Path.Combine(Path.GetTempPath(), Path.GetTempFileName() + (string.IsNullOrEmpty(extension) ? ".pdf" : extension));
+        var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + (string.IsNullOrEmpty(extension) ? ".pdf" : extension));
         await File.WriteAllBytesAsync(path, documentEntity.Document!);
         Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
     }

@@ -111,12 +111,13 @@ public abstract class EntityDetailViewModel<T> : NotifyObject, IEntityDetailView
 
                     var propType = prop.PropertyType;
 
-                    // Related entities are set to Unchanged so saving the owner never inserts or
-                    // updates them.
+                    // Stored related entities are set to Unchanged so saving the owner never updates
+                    // them; new ones, which Attach marked Added, are inserted.
                     if (typeof(DatabaseModel).IsAssignableFrom(propType))
                     {
                         // Ensure the related entity (e.g. BusinessSegment) is tracked as unchanged.
-                        dbContext.Entry(value).State = EntityState.Unchanged;
+                        if (dbContext.Entry(value).State != EntityState.Added)
+                            dbContext.Entry(value).State = EntityState.Unchanged;
                     }
                     else if (IsGenericEnumerableOfDatabaseModel(propType))
                     {
@@ -124,9 +125,9 @@ public abstract class EntityDetailViewModel<T> : NotifyObject, IEntityDetailView
                         var enumerable = (IEnumerable)value;
                         foreach (var item in enumerable)
                         {
-                            // Collection items are also marked Unchanged, including new items kept
-                            // as-is earlier, so edits inside them are not saved here.
-                            if (item is DatabaseModel)
+                            // Stored collection items are also marked Unchanged, so edits inside them
+                            // are not saved here; new items kept as-is earlier stay Added.
+                            if (item is DatabaseModel && dbContext.Entry(item).State != EntityState.Added)
                                 dbContext.Entry(item).State = EntityState.Unchanged;
                         }
                     }

@@ -24,11 +24,14 @@ public static class FileDropExtensions
     {
         if (dropInfo.Data is DataObject dataObj && dataObj.GetDataPresent(DataFormats.FileDrop))
         {
-            // An empty array makes files[0] throw; this method does not catch it.
             var files = dataObj.GetData(DataFormats.FileDrop) as string[] ?? [];
-            // The whole file is loaded into memory at once.
-            var fileContent = File.ReadAllBytes(files[0]);
-            return (files[0], fileContent);
+            // An empty list or a folder gives the null pair below.
+            if (files.Length > 0 && File.Exists(files[0]))
+            {
+                // The whole file is loaded into memory at once.
+                var fileContent = File.ReadAllBytes(files[0]);
+                return (files[0], fileContent);
+            }
         }
         
         // Also logged when the drag carried something other than files.

@@ -51,7 +51,7 @@ public class DbEmployee : DatabaseModel
     /// <summary>
     /// An employee may have no segment, since the key is nullable.
     /// </summary>
-    [ForeignKey(nameof(DbBusinessSegment))]
+    [ForeignKey(nameof(BusinessSegment))]
     public Guid? BusinessSegmentId
     {
         get;

@@ -43,7 +43,7 @@ namespace PraxisApp.Data
         /// <summary>
         /// The unique identifier of the employee associated with the extra hour.
         /// </summary>
-        [ForeignKey(nameof(DbEmployee))]
+        [ForeignKey(nameof(Employee))]
         public Guid EmployeeId { get; set; }
     }
 }

@@ -72,7 +72,7 @@ public class DbSeverin : DatabaseModel
         }
     }
 
-    [ForeignKey(nameof(DbBusinessSegment))]
+    [ForeignKey(nameof(BusinessSegment))]
     public Guid? BusinessSegmentId
     {
         get;

@@ -18,7 +18,7 @@ public class DbSeverinsDocument : DatabaseModel, IDocumentEntity
         }
     }
 
-    [ForeignKey(nameof(DbSeverin))]
+    [ForeignKey(nameof(Severin))]
     public Guid? SeverinId
     {
         get;

@@ -45,7 +45,7 @@ public class DbVacation : DatabaseModel
     /// <summary>
     /// Nullable key, so a vacation row may exist without an employee.
     /// </summary>
-    [ForeignKey(nameof(DbEmployee))]
+    [ForeignKey(nameof(Employee))]
     public Guid? EmployeeId
     {
         get;
