@@ -19,7 +19,7 @@ public sealed class DatabaseFixture
         Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
         TimeZoneInfo.ClearCachedData();
         File.WriteAllText("appsettings.json",
-            """{ "DatabaseConnectionString": "Host=localhost;Database=praxisapp_test;Username={UserName};Password={Password}" }""");
+            """{ "DatabaseConnectionString": "Host=localhost;Database=praxisapp_test;Username={UserName};Password={Password};Timezone=UTC" }""");
         AppSettings.Load();
         AppDbContext.UserName = UserName;
         AppDbContext.Password = Password;

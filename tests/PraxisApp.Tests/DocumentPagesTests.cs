@@ -1,5 +1,6 @@
 using System.Security;
 using System.Windows.Input;
+using Microsoft.EntityFrameworkCore;
 using PraxisApp.Base;
 using PraxisApp.Data;
 using PraxisApp.Views.AdditionalCosts;
@@ -88,10 +89,14 @@ public class DocumentPagesTests
         var chosen = page.Severins.Single(x => x.Model.BusinessSegment.Name == "Süd");
         var document = await DatabaseFixture.AddAsync(new DbSeverinsDocument { Name = "Vertrag", SeverinId = chosen.Model.Id });
         page.SelectedSeverin = chosen;
+        // Leaving an entry saves it, as the view does.
+        chosen.Model.CustomerNumber = "4711";
+        await chosen.Save();
 
         page.OnSelected();
 
         Assert.Equal(chosen.Model.Id, page.SelectedSeverin.Model.Id);
+        Assert.Equal("4711", page.SelectedSeverin.Model.CustomerNumber);
         Assert.Equal(document.Id, page.SelectedSeverin.Documents.Single().Id);
 
         page.SelectedSeverin.DeleteCommand.Execute(page.SelectedSeverin.Documents.Single());
@@ -122,6 +127,10 @@ public class DocumentPagesTests
         await using var db = new AppDbContext();
         Assert.Equal("1234", db.TelematikInfraItems.Single(x => x.Name == "Empfang").SmbcPIN);
         Assert.Equal(page.Items[1].Id, db.TelematikInfraItems.Single(x => x.Name == "Behandlung").Id);
+
+        // A save that fails, here for an item deleted meanwhile, reaches the caller.
+        await db.TelematikInfraItems.Where(x => x.Name == "Empfang").ExecuteDeleteAsync();
+        await Assert.ThrowsAsync<DbUpdateConcurrencyException>(page.Save);
     }
 
     [Fact]

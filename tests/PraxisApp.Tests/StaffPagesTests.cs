@@ -60,7 +60,8 @@ public class StaffPagesTests
         var adler = await AddEmployee("Adler");
         await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = zander.Id, Amount = 2, Date = Local(2026, 3, 5) });
         await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = adler.Id, Amount = 1, Date = Local(2026, 3, 31) });
-        await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = adler.Id, Amount = 3, Date = Local(2026, 1, 15) });
+        // Stored as 31 December in UTC, the server's time zone.
+        await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = adler.Id, Amount = 3, Date = Local(2026, 1, 1) });
         var page = new ExtraHoursViewModel();
 
         page.OnSelected();

@@ -147,9 +147,10 @@ public class AdditionalCostViewModel : DocumentDropPageViewModel
             // AdditionalCosts off the UI thread. Exceptions from the dialog end up in the returned
             // task, not in the catch block.
             return DialogHost.Show(detailVm, "RootDialog")
-                .ContinueWith(_ =>
+                .ContinueWith(t =>
                 {
                     OnSelected();
+                    t.GetAwaiter().GetResult();
                 });
         }
         catch (Exception ex)

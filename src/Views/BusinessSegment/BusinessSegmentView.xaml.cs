@@ -95,9 +95,9 @@ public class BusinessSegmentsViewModel : PageGroupViewModel
                 Id = Guid.CreateVersion7()
             };
 
-            // The context is not disposed here. The new segment is added to the list only after
-            // the save succeeds, so a failed insert leaves the list unchanged.
-            var dbContext = new AppDbContext();
+            // The new segment is added to the list only after the save succeeds, so a failed
+            // insert leaves the list unchanged.
+            await using var dbContext = new AppDbContext();
             dbContext.Add(businessSegment);
             await dbContext.SaveChangesAsync();
             _children.Add(new BusinessSegmentViewModel(businessSegment, this));

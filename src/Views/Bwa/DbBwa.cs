@@ -57,7 +57,7 @@ public class DbBwa : DatabaseModel, IDocumentEntity
         }
     }
 
-    [ForeignKey(nameof(DbBusinessSegment))]
+    [ForeignKey(nameof(BusinessSegment))]
     public Guid BusinessSegmentId
     {
         get => _businessSegmentId;

@@ -68,8 +68,9 @@ public class ExtraHoursViewModel : PageViewModel
         using AppDbContext dbContext = new AppDbContext();
 
         // Months are derived from local dates, so an entry stored near midnight UTC groups under
-        // the month the user saw when entering it.
-        Months = dbContext.ExtraHours.Select(x => new Month
+        // the month the user saw when entering it. The dates are converted here, not by the
+        // server, whose time zone may differ.
+        Months = dbContext.ExtraHours.AsEnumerable().Select(x => new Month
             {
                 Year = x.Date.ToLocalTime().Year,
                 MonthNumber = x.Date.ToLocalTime().Month,

@@ -29,9 +29,10 @@ namespace PraxisApp.Views.Passwords
             {
                 var vm = (PasswordsViewModel)DataContext;
                 // The double-clicked element's DataContext is a row only when the click lands
-                // inside a row; elsewhere this yields null and Edit receives null.
+                // inside a row; elsewhere this yields null and nothing is opened.
                 var encryptedPasswordEntry = (e.OriginalSource as FrameworkElement)?.DataContext as EncryptedPasswordEntryViewModel;
-                await vm.Edit(encryptedPasswordEntry?.Entry);
+                if (encryptedPasswordEntry != null)
+                    await vm.Edit(encryptedPasswordEntry.Entry);
             }
             catch
             {

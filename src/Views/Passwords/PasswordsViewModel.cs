@@ -108,7 +108,7 @@ namespace PraxisApp.Views.Passwords
 
         public override void OnSelected()
         {
-            var db = new AppDbContext();
+            using var db = new AppDbContext();
             // Every stored entry is wrapped here, and each wrapper starts hidden, so reloading
             // resets any revealed rows.
             this.PasswordEntries = db.PasswordData.Select(x => new EncryptedPasswordEntryViewModel(x)).ToList();

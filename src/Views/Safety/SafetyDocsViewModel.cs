@@ -105,7 +105,7 @@ namespace PraxisApp.Views.Safety
                     Document = fileContent
                 };
 
-                var dbContext = new AppDbContext
+                await using var dbContext = new AppDbContext
                 {
                     SafetyDocs =
                     {

@@ -19,9 +19,9 @@ namespace PraxisApp.Views.Severins
         public SeverinDetailsViewModel(DbSeverin model)
             : base(model)
         {
-            // Model.Documents may be null, and then the list starts empty. The collection is a
-            // separate copy, so every change must be applied to both it and Model.Documents.
-            Documents = new ObservableCollection<DbSeverinsDocument>(Model.Documents ?? Enumerable.Empty<DbSeverinsDocument>());
+            // A null Model.Documents becomes an empty set, and the list starts empty. The collection
+            // is a separate copy, so every change must be applied to both it and Model.Documents.
+            Documents = new ObservableCollection<DbSeverinsDocument>(Model.Documents ??= new HashSet<DbSeverinsDocument>());
             DeleteCommand = RelayCommand.Create<DbSeverinsDocument>(Delete);
         }
 
@@ -65,7 +65,7 @@ namespace PraxisApp.Views.Severins
 
                 // Adding to the DbSet in the initializer marks the document as added in this new
                 // context.
-                var dbContext = new AppDbContext
+                using var dbContext = new AppDbContext
                 {
                     SeverinDocuments =
                     {
@@ -88,11 +88,11 @@ namespace PraxisApp.Views.Severins
         /// <summary>
         ///     Saves the changes.
         /// </summary>
-        private async Task Save()
+        public override async Task Save()
         {
             try
             {
-                var dbContext = new AppDbContext();
+                await using var dbContext = new AppDbContext();
                 dbContext.Update(Model);
                 await dbContext.SaveChangesAsync();
             }

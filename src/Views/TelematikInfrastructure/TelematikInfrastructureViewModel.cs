@@ -51,19 +51,20 @@ namespace PraxisApp.Views.TelematikInfrastructure
 
         /// <summary>
         /// Marks every displayed item as modified in a fresh context and writes them all in one
-        /// call. Failures are only logged, so the caller never sees an error.
+        /// call. Failures are logged and then passed on to the caller.
         /// </summary>
         public async Task Save()
         {
             try
             {
-                var dbContext = new AppDbContext();
+                await using var dbContext = new AppDbContext();
                 dbContext.UpdateRange(Items);
                 await dbContext.SaveChangesAsync();
             }
             catch (Exception e)
             {
                 AppLogger.LogException(e, "TelematikInfrastructureViewModel.Save failed");
+                throw;
             }
         }
 
@@ -75,7 +76,7 @@ namespace PraxisApp.Views.TelematikInfrastructure
         {
             try
             {
-                var dbContext = new AppDbContext();
+                await using var dbContext = new AppDbContext();
                 // The new item is saved first so it has its database key before it appears in the
                 // list. If saving throws, it is never added to Items.
                 var entry = new DbTelematikInfraItem();
