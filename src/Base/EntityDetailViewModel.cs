@@ -115,7 +115,7 @@ public abstract class EntityDetailViewModel<T> : NotifyObject, IEntityDetailView
                     // them; new ones, which Attach marked Added, are inserted.
                     if (typeof(DatabaseModel).IsAssignableFrom(propType))
                     {
-                        // Ensure the related entity (e.g. BusinessSegment) is tracked as unchanged.
+                        // Ensure a stored related entity (e.g. BusinessSegment) is tracked as unchanged.
                         if (dbContext.Entry(value).State != EntityState.Added)
                             dbContext.Entry(value).State = EntityState.Unchanged;
                     }

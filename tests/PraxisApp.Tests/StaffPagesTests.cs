@@ -60,7 +60,7 @@ public class StaffPagesTests
         var adler = await AddEmployee("Adler");
         await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = zander.Id, Amount = 2, Date = Local(2026, 3, 5) });
         await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = adler.Id, Amount = 1, Date = Local(2026, 3, 31) });
-        // Stored as 31 December in UTC, the server's time zone.
+        // Stored as 31 December in UTC, the database session's time zone.
         await DatabaseFixture.AddAsync(new DbExtraHour { EmployeeId = adler.Id, Amount = 3, Date = Local(2026, 1, 1) });
         var page = new ExtraHoursViewModel();
 
