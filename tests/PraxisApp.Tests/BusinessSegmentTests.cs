@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using PraxisApp.Data;
 using PraxisApp.Views.BusinessSegment;
 
@@ -44,5 +45,10 @@ public class BusinessSegmentTests
         Assert.Equal("Praxis Nord", page.Title);
         await using var db = new AppDbContext();
         Assert.Equal("Praxis Nord", db.BusinessSegments.Single(x => x.Id == segment.Id).Name);
+
+        // A save that fails, here for a segment deleted meanwhile, reaches the caller.
+        await db.Employees.ExecuteDeleteAsync();
+        await db.BusinessSegments.Where(x => x.Id == segment.Id).ExecuteDeleteAsync();
+        await Assert.ThrowsAsync<DbUpdateConcurrencyException>(page.Save);
     }
 }

@@ -107,6 +107,11 @@ public class DocumentPagesTests
             using var db = new AppDbContext();
             return !db.SeverinDocuments.Any();
         });
+
+        // A save that fails, here for an entry deleted meanwhile, reaches the caller.
+        await using (var db = new AppDbContext())
+            await db.Severins.Where(x => x.Id == chosen.Model.Id).ExecuteDeleteAsync();
+        await Assert.ThrowsAsync<DbUpdateConcurrencyException>(page.SelectedSeverin.Save);
     }
 
     [Fact]

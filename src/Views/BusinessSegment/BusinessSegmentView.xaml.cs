@@ -173,6 +173,7 @@ public class BusinessSegmentViewModel : PageViewModel, IEntityDetailViewModel
         catch (Exception ex)
         {
             AppLogger.LogException(ex, "BusinessSegmentViewModel.Save failed");
+            throw;
         }
     }
 

@@ -86,7 +86,7 @@ namespace PraxisApp.Views.Severins
         }
 
         /// <summary>
-        ///     Saves the changes.
+        ///     Saves the changes. Failures are logged and then passed on to the caller.
         /// </summary>
         public override async Task Save()
         {
@@ -99,6 +99,7 @@ namespace PraxisApp.Views.Severins
             catch (Exception e)
             {
                 AppLogger.LogException(e, "SeverinDetailsViewModel.Save failed");
+                throw;
             }
         }
 
