@@ -139,7 +139,7 @@ public abstract class EntityDetailViewModel<T> : NotifyObject, IEntityDetailView
             await dbContext.SaveChangesAsync();
             IsConfirmed = true;
             if (IsShownAsDialog)
-                DialogHost.Close("RootDialog");
+                DialogHost.Close(StaticProperties.RootDialogId);
         }
         catch (Exception ex)
         {
@@ -171,7 +171,7 @@ public abstract class EntityDetailViewModel<T> : NotifyObject, IEntityDetailView
                 return;
 
             // Model is not reverted here; edits already bound to it stay in memory.
-            DialogHost.Close("RootDialog");
+            DialogHost.Close(StaticProperties.RootDialogId);
         }
         catch (Exception ex)
         {

@@ -81,7 +81,7 @@ public class AdditionalCostViewModel : DocumentDropPageViewModel
             // The new cost is not saved here. Whether it is stored depends on the detail dialog,
             // and the reload afterwards shows the result.
             var detailVm = new AdditionalCostDetailViewModel(new DbAdditionalCost());
-            await DialogHost.Show(detailVm, "RootDialog");
+            await DialogHost.Show(detailVm, StaticProperties.RootDialogId);
             OnSelected();
         }
         catch (Exception ex)
@@ -146,7 +146,7 @@ public class AdditionalCostViewModel : DocumentDropPageViewModel
             // ContinueWith runs without the UI synchronization context, so OnSelected may set
             // AdditionalCosts off the UI thread. Exceptions from the dialog end up in the returned
             // task, not in the catch block.
-            return DialogHost.Show(detailVm, "RootDialog")
+            return DialogHost.Show(detailVm, StaticProperties.RootDialogId)
                 .ContinueWith(t =>
                 {
                     OnSelected();
@@ -165,7 +165,7 @@ public class AdditionalCostViewModel : DocumentDropPageViewModel
         try
         {
             var detailVm = new AdditionalCostDetailViewModel(entity);
-            await DialogHost.Show(detailVm, "RootDialog");
+            await DialogHost.Show(detailVm, StaticProperties.RootDialogId);
             OnSelected();
         }
         catch (Exception ex)

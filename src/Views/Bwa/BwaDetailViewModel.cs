@@ -67,7 +67,7 @@ public class BwaDetailViewModel : DocumentDropEntityViewModel<DbBwa>
             // The View gets informed about the confirmation status
             IsConfirmed = true;
             // Closes the dialog without checking IsShownAsDialog, unlike the base Save.
-            DialogHost.Close("RootDialog");
+            DialogHost.Close(StaticProperties.RootDialogId);
         }
         catch (Exception ex)
         {

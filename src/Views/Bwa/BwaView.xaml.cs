@@ -94,7 +94,7 @@ public class BwaViewModel : DocumentDropPageViewModel
             var businessSegments = db.BusinessSegments.ToList();
 
             var detailVm = new BwaDetailViewModel(entity, businessSegments);
-            await DialogHost.Show(detailVm, "RootDialog");
+            await DialogHost.Show(detailVm, StaticProperties.RootDialogId);
             OnSelected();
         }
         catch (Exception ex)
@@ -112,7 +112,7 @@ public class BwaViewModel : DocumentDropPageViewModel
             // Set selected item
             entity.BusinessSegment=  businessSegments.FirstOrDefault(x=>x.Id == entity.BusinessSegmentId);
             var detailVm = new BwaDetailViewModel(entity, businessSegments);
-            await DialogHost.Show(detailVm, "RootDialog");
+            await DialogHost.Show(detailVm, StaticProperties.RootDialogId);
             OnSelected();
         }
         catch (Exception ex)
@@ -173,7 +173,7 @@ public class BwaViewModel : DocumentDropPageViewModel
             var detailVm = new BwaDetailViewModel(entity, businessSegments);
 
             // As with additional costs, the reload runs in a continuation without the UI context.
-            return DialogHost.Show(detailVm, "RootDialog")
+            return DialogHost.Show(detailVm, StaticProperties.RootDialogId)
                 .ContinueWith(_ =>
                 {
                     OnSelected();

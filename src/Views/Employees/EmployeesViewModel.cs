@@ -61,7 +61,7 @@ public class EmployeesViewModel : PageViewModel
         try
         {
             DbEmployee employee = new DbEmployee();
-            await DialogHost.Show(new EmployeeDetailsViewModel(employee, _businessSegments), "RootDialog");
+            await DialogHost.Show(new EmployeeDetailsViewModel(employee, _businessSegments), StaticProperties.RootDialogId);
             
             OnSelected();
         }
@@ -75,7 +75,7 @@ public class EmployeesViewModel : PageViewModel
     {
         try
         {
-            await DialogHost.Show(new EmployeeDetailsViewModel(employee, _businessSegments), "RootDialog");
+            await DialogHost.Show(new EmployeeDetailsViewModel(employee, _businessSegments), StaticProperties.RootDialogId);
             OnSelected();
         }
         catch (Exception ex)

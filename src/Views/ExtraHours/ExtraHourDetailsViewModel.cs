@@ -67,7 +67,7 @@ public class ExtraHourDetailsViewModel : NotifyObject
 
             this.IsConfirmed = true;
 
-            DialogHost.Close("RootDialog");
+            DialogHost.Close(StaticProperties.RootDialogId);
         }
         catch (Exception exc)
         {
@@ -87,7 +87,7 @@ public class ExtraHourDetailsViewModel : NotifyObject
                 return;
             }
 
-            DialogHost.Close("RootDialog");
+            DialogHost.Close(StaticProperties.RootDialogId);
         }
         catch (Exception exc)
         {

@@ -143,7 +143,7 @@ public class ExtraHoursViewModel : PageViewModel
                 .ThenBy(x => x.FirstName)
                 .ToList();
 
-            await DialogHost.Show(new ExtraHourDetailsViewModel(entity, employees), "RootDialog");
+            await DialogHost.Show(new ExtraHourDetailsViewModel(entity, employees), StaticProperties.RootDialogId);
 
             // Months is rebuilt first so a newly used month appears in the list before it is
             // selected.
@@ -211,7 +211,7 @@ public class ExtraHoursViewModel : PageViewModel
             // refers to one of the objects it shows.
             extraHour.Employee = employees.Find(x => x.Id == extraHour.EmployeeId);
 
-            await DialogHost.Show(new ExtraHourDetailsViewModel(extraHour, employees), "RootDialog");
+            await DialogHost.Show(new ExtraHourDetailsViewModel(extraHour, employees), StaticProperties.RootDialogId);
             OnSelected();
             LoadHours();
         }

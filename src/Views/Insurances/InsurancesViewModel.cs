@@ -95,7 +95,7 @@ public class InsurancesViewModel : DocumentDropPageViewModel
                 Document = fileContent,
                 DocumentName = fileName
             };
-            return DialogHost.Show(new InsuranceDetailsViewModel(entity), "RootDialog")
+            return DialogHost.Show(new InsuranceDetailsViewModel(entity), StaticProperties.RootDialogId)
                 .ContinueWith(_ => OnSelected());
         }
         catch (Exception exc)
@@ -111,7 +111,7 @@ public class InsurancesViewModel : DocumentDropPageViewModel
         {
             var vm = new InsuranceDetailsViewModel(entity);
 
-            await DialogHost.Show(vm, "RootDialog");
+            await DialogHost.Show(vm, StaticProperties.RootDialogId);
 
             this.OnSelected();
         }

@@ -69,7 +69,7 @@ public class LeasingsViewModel : DocumentDropPageViewModel
             var leasing = new DbLeasing();
             var vm = new LeasingDetailsViewModel(leasing);
 
-            await DialogHost.Show(vm, "RootDialog");
+            await DialogHost.Show(vm, StaticProperties.RootDialogId);
 
             this.OnSelected();
         }
@@ -128,7 +128,7 @@ public class LeasingsViewModel : DocumentDropPageViewModel
 
             // ContinueWith runs the reload even when the dialog task faults, and such faults are
             // not caught here.
-            return DialogHost.Show(new LeasingDetailsViewModel(entity), "RootDialog")
+            return DialogHost.Show(new LeasingDetailsViewModel(entity), StaticProperties.RootDialogId)
                            .ContinueWith(_ => this.OnSelected());
         }
         catch (Exception exc)
@@ -144,7 +144,7 @@ public class LeasingsViewModel : DocumentDropPageViewModel
         {
             var vm = new LeasingDetailsViewModel(entity);
 
-            await DialogHost.Show(vm, "RootDialog");
+            await DialogHost.Show(vm, StaticProperties.RootDialogId);
 
             this.OnSelected();
         }

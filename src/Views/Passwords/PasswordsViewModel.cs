@@ -83,7 +83,7 @@ namespace PraxisApp.Views.Passwords
             {
                 // Returns after the dialog closes, whether saved or cancelled, so the list is
                 // reloaded either way.
-                await DialogHost.Show(new PasswordDetailViewModel(new()), "RootDialog");
+                await DialogHost.Show(new PasswordDetailViewModel(new()), StaticProperties.RootDialogId);
                 this.OnSelected();
             }
             catch (Exception ex)
@@ -120,7 +120,7 @@ namespace PraxisApp.Views.Passwords
             {
                 // The dialog edits the passed entity; reloading afterwards shows the stored state,
                 // not unsaved edits.
-                await DialogHost.Show(new PasswordDetailViewModel(encryptedPasswordEntry), "RootDialog");
+                await DialogHost.Show(new PasswordDetailViewModel(encryptedPasswordEntry), StaticProperties.RootDialogId);
                 this.OnSelected();
             }
             catch (Exception ex)

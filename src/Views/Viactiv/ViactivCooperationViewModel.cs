@@ -66,7 +66,7 @@ public class ViactivCooperationViewModel : DocumentDropPageViewModel
             _ = await DialogHost.Show(new ViactivDetailViewModel(new DbCooperationContract
             {
                 Partner = CooperationPartner.Viactiv
-            }), "RootDialog");
+            }), StaticProperties.RootDialogId);
             this.OnSelected();
         }
         catch (Exception ex)
@@ -115,7 +115,7 @@ public class ViactivCooperationViewModel : DocumentDropPageViewModel
                 Partner = CooperationPartner.Viactiv,
                 Document = fileContent,
                 DocumentName = fileName
-            }), "RootDialog");
+            }), StaticProperties.RootDialogId);
             this.OnSelected();
         }
         catch (Exception ex)
@@ -129,7 +129,7 @@ public class ViactivCooperationViewModel : DocumentDropPageViewModel
         try
         {
             // The listed instance goes to the dialog directly, and the reload then replaces it.
-            _ = await DialogHost.Show(new ViactivDetailViewModel(entity), "RootDialog");
+            _ = await DialogHost.Show(new ViactivDetailViewModel(entity), StaticProperties.RootDialogId);
             this.OnSelected();
         }
         catch (Exception ex)

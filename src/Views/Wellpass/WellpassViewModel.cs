@@ -59,7 +59,7 @@ namespace PraxisApp.Views.Wellpass
             {
                 // Waits until the dialog closes before reloading, so the list reflects whatever
                 // was saved.
-                await DialogHost.Show(new WellpassDetailViewModel(new DbCooperationContract { Partner = CooperationPartner.Wellpass }), "RootDialog");
+                await DialogHost.Show(new WellpassDetailViewModel(new DbCooperationContract { Partner = CooperationPartner.Wellpass }), StaticProperties.RootDialogId);
 
                 OnSelected();
             }
@@ -127,7 +127,7 @@ namespace PraxisApp.Views.Wellpass
                             Document = fileContent,
                             DocumentName = fileName
                         }),
-                    "RootDialog").ContinueWith(_ => this.OnSelected());
+                    StaticProperties.RootDialogId).ContinueWith(_ => this.OnSelected());
             }
             catch (Exception ex)
             {
@@ -143,7 +143,7 @@ namespace PraxisApp.Views.Wellpass
         {
             try
             {
-                await DialogHost.Show(new WellpassDetailViewModel(entity), "RootDialog");
+                await DialogHost.Show(new WellpassDetailViewModel(entity), StaticProperties.RootDialogId);
 
                 OnSelected();
             }
