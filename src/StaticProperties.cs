@@ -15,9 +15,9 @@ public static class StaticProperties
     public static ICommand OpenDocumentCommand { get; } =
         RelayCommand.Create<IDocumentEntity>(OpenDocument, CanOpenDocument);
     
-    private static bool CanOpenDocument(IDocumentEntity? obj)
+    private static bool CanOpenDocument(IDocumentEntity? documentEntity)
     {
-        return obj is { Document: not null };
+        return documentEntity is { Document: not null };
     }
     
     private static async Task OpenDocument(IDocumentEntity documentEntity)
@@ -34,14 +34,14 @@ public static class StaticProperties
     public static ICommand CopyToClipboardCommand { get; } =
         RelayCommand.Create<string?>(CopyToClipboard, CanCopyToClipboard);
 
-    private static Task CopyToClipboard(string? arg)
+    private static Task CopyToClipboard(string? text)
     {
-        Clipboard.SetText(arg ?? string.Empty);
+        Clipboard.SetText(text ?? string.Empty);
         return Task.CompletedTask;
     }
 
-    private static bool CanCopyToClipboard(string? obj)
+    private static bool CanCopyToClipboard(string? text)
     {
-        return !String.IsNullOrEmpty(obj);
+        return !String.IsNullOrEmpty(text);
     }
 }

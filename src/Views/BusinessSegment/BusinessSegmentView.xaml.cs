@@ -185,11 +185,11 @@ public class BusinessSegmentViewModel : PageViewModel, IEntityDetailViewModel
     {
         ShowMoney = false;
         using var dbContext = new AppDbContext();
-        var empoyees = dbContext.Employees.Where(e => e.BusinessSegmentId == BusinessSegment.Id);
+        var employees = dbContext.Employees.Where(e => e.BusinessSegmentId == BusinessSegment.Id);
 
         // Grouping by segment id turns the sums into one row. With no employees there is no group,
         // FirstOrDefault gives null, and both totals fall back to 0 below.
-        var sum = empoyees
+        var sum = employees
             .GroupBy(e => e.BusinessSegmentId)
             .Select(g => new
             {

@@ -39,13 +39,13 @@ public partial class BwaView : UserControl
         try
         {
             //Get item from doubleclick event
-            DbBwa select = (e.OriginalSource as FrameworkElement).DataContext as DbBwa;
-            if (select == null)
+            DbBwa bwa = (e.OriginalSource as FrameworkElement).DataContext as DbBwa;
+            if (bwa == null)
             {
                 return;
             }
 
-            await ((BwaViewModel)DataContext).Edit(select);
+            await ((BwaViewModel)DataContext).Edit(bwa);
         }
         catch (Exception exception)
         {
@@ -121,18 +121,18 @@ public class BwaViewModel : DocumentDropPageViewModel
         }
     }
 
-    private async Task Delete(DbBwa cost)
+    private async Task Delete(DbBwa bwa)
     {
         try
         {
-            if (cost == null)
+            if (bwa == null)
                 return;
 
             await using var dbContext = new AppDbContext();
-            var dbCost = dbContext.Bwas.FirstOrDefault(x => x.Id == cost.Id);
-            if (dbCost != null)
+            var dbBwa = dbContext.Bwas.FirstOrDefault(x => x.Id == bwa.Id);
+            if (dbBwa != null)
             {
-                dbContext.Bwas.Remove(dbCost);
+                dbContext.Bwas.Remove(dbBwa);
                 await dbContext.SaveChangesAsync();
             }
 

@@ -61,12 +61,12 @@ namespace PraxisApp.Views.Passwords
 
         #region Methods
 
-        private async Task DeletePassword(EncryptedPasswordEntry obj)
+        private async Task DeletePassword(EncryptedPasswordEntry entry)
         {
             try
             {
                 await using var db = new AppDbContext();
-                db.PasswordData.Remove(obj);
+                db.PasswordData.Remove(entry);
                 await db.SaveChangesAsync();
                 // Reloads the list so the removed entry disappears; on failure the old list stays.
                 this.OnSelected();
@@ -92,13 +92,13 @@ namespace PraxisApp.Views.Passwords
             }
         }
 
-        private static void CopyPassword(EncryptedPasswordEntry obj)
+        private static void CopyPassword(EncryptedPasswordEntry entry)
         {
             try
             {
                 // The decrypted text stays on the system clipboard until something else replaces
                 // it.
-                Clipboard.SetText(PasswordManager.Decrypt(obj));
+                Clipboard.SetText(PasswordManager.Decrypt(entry));
             }
             catch (Exception ex)
             {

@@ -55,18 +55,18 @@ namespace PraxisApp.Views.Safety
         /// A null argument is ignored. After a delete, the list is reloaded from the database
         /// rather than edited in place.
         /// </summary>
-        private async Task Delete(DbSafetyDoc arg)
+        private async Task Delete(DbSafetyDoc safetyDoc)
         {
             try
             {
-                if (arg == null)
+                if (safetyDoc == null)
                 {
                     return;
                 }
 
                 await using var dbContext = new AppDbContext();
                 // If the row is already gone, nothing is deleted but the list is still refreshed.
-                var dbDocument = dbContext.SafetyDocs.FirstOrDefault(x => x.Id == arg.Id);
+                var dbDocument = dbContext.SafetyDocs.FirstOrDefault(x => x.Id == safetyDoc.Id);
                 if (dbDocument != null)
                 {
                     dbContext.SafetyDocs.Remove(dbDocument);

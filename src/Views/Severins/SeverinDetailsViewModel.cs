@@ -55,7 +55,7 @@ namespace PraxisApp.Views.Severins
                 // Name drops the extension and DocumentName keeps it. For example,
                 // "C:\in\scan.pdf" gives "scan" and "scan.pdf".
                 var (filename, fileContent) = dropInfo.ReadFile();
-                var dbAnalyzer = new DbSeverinsDocument
+                var document = new DbSeverinsDocument
                 {
                     Name = Path.GetFileNameWithoutExtension(filename),
                     DocumentName = Path.GetFileName(filename),
@@ -69,15 +69,15 @@ namespace PraxisApp.Views.Severins
                 {
                     SeverinDocuments =
                     {
-                        dbAnalyzer
+                        document
                     }
                 };
 
                 // The in-memory lists are updated only after the insert succeeds, so a failed save
                 // leaves them unchanged.
                 dbContext.SaveChanges();
-                Model.Documents.Add(dbAnalyzer);
-                Documents.Add(dbAnalyzer);
+                Model.Documents.Add(document);
+                Documents.Add(document);
             }
             catch (Exception e)
             {

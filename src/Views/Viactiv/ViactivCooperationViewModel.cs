@@ -87,10 +87,10 @@ public class ViactivCooperationViewModel : DocumentDropPageViewModel
             await using AppDbContext dbContext = new();
             // The passed instance comes from a disposed context, so the row is looked up by Id
             // here before Remove.
-            DbCooperationContract cost = dbContext.Coopertations.FirstOrDefault(x => x.Id == contract.Id);
-            if (cost != null)
+            DbCooperationContract dbContract = dbContext.Coopertations.FirstOrDefault(x => x.Id == contract.Id);
+            if (dbContract != null)
             {
-                dbContext.Coopertations.Remove(cost);
+                dbContext.Coopertations.Remove(dbContract);
                 await dbContext.SaveChangesAsync();
             }
 

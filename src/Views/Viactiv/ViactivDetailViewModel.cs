@@ -8,7 +8,7 @@ namespace PraxisApp.Views.Viactiv;
 /// </summary>
 internal class ViactivDetailViewModel : DocumentDropEntityViewModel<DbCooperationContract>
 {
-    public ViactivDetailViewModel(DbCooperationContract cost) : base(cost)
+    public ViactivDetailViewModel(DbCooperationContract contract) : base(contract)
     {
     }
 }

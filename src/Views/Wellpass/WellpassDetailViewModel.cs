@@ -10,8 +10,8 @@ namespace PraxisApp.Views.Wellpass
     /// </summary>
     class WellpassDetailViewModel : DocumentDropEntityViewModel<DbCooperationContract>
     {
-        public WellpassDetailViewModel(DbCooperationContract cost)
-            : base(cost)
+        public WellpassDetailViewModel(DbCooperationContract contract)
+            : base(contract)
         {
         }
     }
