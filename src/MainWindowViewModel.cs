@@ -305,10 +305,10 @@ public class MainWindowViewModel : NotifyObject
                     return v;
                 })
                 .Where(x => x != null)
-                .ToArray()!;
+                .ToArray();
 
             var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            Version? currentVersion = null!;
+            Version? currentVersion = null;
             try
             {
                 var mainModuleFile = Process.GetCurrentProcess().MainModule?.FileName;

@@ -10,12 +10,6 @@ namespace PraxisApp.Data;
 /// </summary>
 public class DbSeverin : DatabaseModel
 {
-    /// <summary>
-    /// These private fields are not read or written by any member shown here.
-    /// </summary>
-    private byte[] _document;
-    private string _documentName;
-
     public string Name
     {
         get;

@@ -26,11 +26,7 @@ internal class GetMonthConverter : System.Windows.Markup.MarkupExtension, System
 {
     public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
-        if (value is DateTime date)
-        {
-            
-        }
-        else
+        if (value is not DateTime date)
         {
             return "";
         }

@@ -46,7 +46,7 @@ public class BwaDetailViewModel : DocumentDropEntityViewModel<DbBwa>
                 // Attaching marks the segment Unchanged so the save does not insert it again; if
                 // another instance with the same key is already tracked, this throws and is
                 // logged.
-                dbContext.Attach<DbBusinessSegment>(Model.BusinessSegment);
+                dbContext.Attach(Model.BusinessSegment);
             }
 
             // Attach BWA entity
@@ -71,7 +71,7 @@ public class BwaDetailViewModel : DocumentDropEntityViewModel<DbBwa>
         }
         catch (Exception ex)
         {
-            Utils.AppLogger.LogException(ex, $"BwaDetailViewModel.Save failed");
+            Utils.AppLogger.LogException(ex, "BwaDetailViewModel.Save failed");
         }
     }
 }

@@ -79,7 +79,7 @@ public class DbBwa : DatabaseModel, IDocumentEntity
             OnPropertyChanged(nameof(DocumentName));
             // The name is filled from the document name only while Name is still null, so a name
             // already entered is kept. Example: "Q1.pdf" gives "Q1".
-            Name ??= Name= Path.GetFileNameWithoutExtension(value);
+            Name ??= Path.GetFileNameWithoutExtension(value);
         }
     }
 

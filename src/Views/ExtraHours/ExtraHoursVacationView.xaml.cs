@@ -115,8 +115,8 @@ public partial class ExtraHoursVacationView : UserControl
             // the next load.
             var store = new UrlStore
                         {
-                ExtraHours = this.BrowserExtraHours?.Source?.ToString() ?? null,
-                Vacation = this.BrowserVacation?.Source?.ToString() ?? null
+                ExtraHours = this.BrowserExtraHours?.Source?.ToString(),
+                Vacation = this.BrowserVacation?.Source?.ToString()
             };
 
             var json = JsonSerializer.Serialize(store, new JsonSerializerOptions { WriteIndented = false });
